@@ -25,7 +25,7 @@ public class RepositorioJson<T> : IRepositorioArquivo<T> where T : ArquivoBase
                 try
                 {
                     // Any read or parse error gives default, the same as a missing file.
-                    return DateTime.Parse(File.ReadAllText(_pathDataAtualizacao));
+                    return File.ReadAllText(_pathDataAtualizacao).ParseToDateTimeOffSet();
                 }
                 catch (Exception ex)
                 {

@@ -59,11 +59,7 @@ public static class NORRITIAExtensions
         var agora = DateTimeOffset.Now;
         if (agora.Offset != TimeZoneInfo.Local.BaseUtcOffset)
         {
-            var diferenca = TimeZoneInfo.Local.BaseUtcOffset - agora.Offset;
-            var resultado = agora.DateTime.Add(diferenca);
-            // The offset text is always built with a leading minus sign and whole hours, so it
-            // only holds for zones west of UTC.
-            return ParseToDateTimeOffSet($"{resultado:yyyy-MM-ddTHH:mm:ss}-{TimeZoneInfo.Local.BaseUtcOffset:hh}:00");
+            return agora.ToOffset(TimeZoneInfo.Local.BaseUtcOffset);
         }
 
         return agora;
