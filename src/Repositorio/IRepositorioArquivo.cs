@@ -1,5 +1,3 @@
-using NORRITIA.Maui.Shared.Model;
-
 namespace NORRITIA.Maui.Shared.Repositorio;
 
 /// <summary>

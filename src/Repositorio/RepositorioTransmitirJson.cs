@@ -1,6 +1,5 @@
 using System.Text.Json;
 using NORRITIA.Maui.Shared.Model;
-using NORRITIA.Maui.Shared.Repositorio;
 
 namespace NORRITIA.Maui.Shared.Repositorio;
 

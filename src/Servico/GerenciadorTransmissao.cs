@@ -1,7 +1,6 @@
 using NORRITIA.Maui.Shared.DTO;
 using NORRITIA.Maui.Shared.Model;
 using NORRITIA.Maui.Shared.Repositorio;
-using NORRITIA.Maui.Shared.Servico;
 
 namespace NORRITIA.Maui.Shared.Servico;
 
