@@ -27,7 +27,7 @@ public class RepositorioJson<T> : IRepositorioArquivo<T> where T : ArquivoBase
                     // Any read or parse error gives default, the same as a missing file.
                     return File.ReadAllText(_pathDataAtualizacao).ParseToDateTimeOffSet();
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     
                 }

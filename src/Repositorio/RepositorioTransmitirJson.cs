@@ -34,8 +34,7 @@ public class RepositorioTransmitirJson<T> : IRepositorioTransmitir<T> where T : 
         foreach (var file in arquivos)
         {
             var json = File.ReadAllText(file);
-            var response = JsonSerializer.Deserialize<T>(json);
-            yield return response;
+            yield return JsonSerializer.Deserialize<T>(json);
         }
     }
 

@@ -45,7 +45,7 @@ public class GerenciadorTransmissao<T> where T : SincronizacaoBase
                 OnPost(this, entidade);
             }
         }
-        catch (Exception ex)
+        catch (Exception)
         {
         }
     }
