@@ -79,8 +79,8 @@ public static class NORRITIAExtensions
     /// </summary>
     public static bool CPFValido(this string cpf)
     {
-        int[] resto2 = [10, 9, 8, 7, 6, 5, 4, 3, 2];
-        int[] resto1 = [11, 10, 9, 8, 7, 6, 5, 4, 3, 2];
+        int[] multiplicador1 = [10, 9, 8, 7, 6, 5, 4, 3, 2];
+        int[] multiplicador2 = [11, 10, 9, 8, 7, 6, 5, 4, 3, 2];
 
         cpf = cpf.SomenteNumeros();
 
@@ -91,7 +91,7 @@ public static class NORRITIAExtensions
         var soma = 0;
 
         for (var i = 0; i < 9; i++)
-            soma += int.Parse(tempCpf[i].ToString()) * resto2[i];
+            soma += int.Parse(tempCpf[i].ToString()) * multiplicador1[i];
 
         var resultado = soma % 11;
         // A remainder of 0 or 1 gives digit 0; otherwise the digit is 11 minus the remainder. For
@@ -103,7 +103,7 @@ public static class NORRITIAExtensions
         soma = 0;
         
         for (var i = 0; i < 10; i++)
-            soma += int.Parse(tempCpf[i].ToString()) * resto1[i];
+            soma += int.Parse(tempCpf[i].ToString()) * multiplicador2[i];
         
         resultado = soma % 11;
         resultado = resultado < 2 ? 0 :  11 - resultado;
@@ -132,9 +132,9 @@ public static class NORRITIAExtensions
         if(!Directory.Exists(diretorio))
             return;
         
-        foreach (string dir in Directory.GetFiles(diretorio))
+        foreach (string arquivo in Directory.GetFiles(diretorio))
         {
-            File.Delete(dir);
+            File.Delete(arquivo);
         }
         
         foreach (string dir in Directory.GetDirectories(diretorio))
