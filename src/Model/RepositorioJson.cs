@@ -69,9 +69,8 @@ public class RepositorioJson<T> : IRepositorioArquivo<T> where T : ArquivoBase
 
     private async Task AtualizarDataAtualizacaoAsync(DateTimeOffset dataAtualizacao, bool force = false)
     {
-        // The stored date only moves forward unless force is set. The bitwise | evaluates both
-        // sides, so UltimaDataAtualizacao is always read.
-        if (dataAtualizacao > UltimaDataAtualizacao | force)
+        // The stored date only moves forward unless force is set.
+        if (dataAtualizacao > UltimaDataAtualizacao || force)
             await File.WriteAllTextAsync(_pathDataAtualizacao, dataAtualizacao.ToString("yyyy-MM-ddTHH:mm:sszzz"));
     }
 
