@@ -71,7 +71,7 @@ public class RepositorioJson<T> : IRepositorioArquivo<T> where T : ArquivoBase
     {
         // The stored date only moves forward unless force is set.
         if (dataAtualizacao > UltimaDataAtualizacao || force)
-            await File.WriteAllTextAsync(_pathDataAtualizacao, dataAtualizacao.ToString("yyyy-MM-ddTHH:mm:sszzz"));
+            await File.WriteAllTextAsync(_pathDataAtualizacao, dataAtualizacao.FormatarDataHoraFuso());
     }
 
     public async Task<T> ObterAsync(string id)
